@@ -25,17 +25,17 @@ public class FinishLine : MonoBehaviour
             //loop through the array and set stopWall to true for each object
             foreach (GameObject envObject in envObjects)
             {
-                envObject.GetComponent<WallMove>().StopWall();
+                envObject.GetComponent<GoldMove>().StopWall();
             }
             
             foreach (GameObject targetObject in targetObjects)
             {
-                targetObject.GetComponent<WallMove>().StopWall();
+                targetObject.GetComponent<GoldMove>().StopWall();
             }
             
             foreach (GameObject finishObject in finishObjects)
             {
-                finishObject.GetComponent<WallMove>().StopWall();
+                finishObject.GetComponent<GoldMove>().StopWall();
             }
 
             //Hiding the UI bar to make it look smoother

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BulletLifetime : MonoBehaviour
+{
+    public void setLifetime(float lifetime)
+    {
+        Destroy(gameObject, lifetime);
+    }
+}
