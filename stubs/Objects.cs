@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            ((target as Component)?.gameObject ?? (GameObject)target).keep = true;
+            ((GameObject)target).keep = true;
         }
 
         // As in Unity, a destroyed object equals null.
@@ -95,7 +95,7 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public override string name => gameObject.name;
 
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
