@@ -122,7 +122,7 @@ namespace UnityEngine
         }
 
         public void Translate(Vector3 translation) => position = position + rotation * translation;
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
+        public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
     }
 
     public class MonoBehaviour : Component
