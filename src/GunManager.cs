@@ -356,8 +356,9 @@ public class GunManager : MonoBehaviour
             }
         }
 
-        bulletDamage = 1 + (2 * gun);
-        fireRate = 2 + (2 * gun);
+        bulletDamage = 1 + (2 * gun) + gameManager.GetComponent<GameManager>().GetDamageLevel() * 0.1;
+        fireRate = 2 + (2 * gun) + gameManager.GetComponent<GameManager>().GetShootingSpeedLevel() * 0.2;
+        updateDamageAndSpeed();
 
         handleShopButtons();
 

@@ -117,10 +117,11 @@ public class GameTests
     [Fact]
     public void GunUpgradeBuysTheNextGun()
     {
-        GunManager gun = Start("PlayerMoney=10000");
-        Assert.Equal("10000", gun.GunCostText.text);
+        GunManager gun = Start("PlayerMoney=10000\nDamageLevel=2\nShootingSpeedLevel=1");
+        Assert.Equal(("10000", "Damage 1.2", "Bullet Speed 2.2"), (gun.GunCostText.text, gun.damageText.text, gun.shootingSpeedText.text));
         Program.Click("buttonGunUpgrade");
         Assert.Equal(("0", "23000", false), (gun.moneyText.text, gun.GunCostText.text, Interactable(gun.buttonGunUpgrade)));
+        Assert.Equal(("Damage 3.2", "Bullet Speed 4.2", 3.2), (gun.damageText.text, gun.shootingSpeedText.text, Math.Round(gun.getBulletDamage(), 2)));
         Assert.Equal(new[] { "Gun1" }, ActiveGuns);
     }
 
